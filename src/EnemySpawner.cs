@@ -35,13 +35,13 @@ public class EnemySpawner : MonoBehaviour {
 			Vector3 randOffset = new Vector3(Random.Range(offsetRandom.x,-offsetRandom.x),Random.Range(offsetRandom.y,-offsetRandom.y),Random.Range(offsetRandom.z,-offsetRandom.z));
 			GameObject obj = Instantiate(spawnObj) as GameObject;
 			obj.transform.parent = transform;
-			// Each enemy is placed i steps along offset plus offsetRandom from the spawner; the
+			// Each enemy is placed i steps along offset plus its random offset from the spawner; the
 			// first always sits on the spawner itself.
-			obj.transform.position = transform.position + (offset + offsetRandom) * i;
+			obj.transform.position = transform.position + (offset + randOffset) * i;
 			obj.transform.localScale = obj.transform.localScale*scale;
 			
 			Enemy_1 enemy = obj.GetComponent(type) as Enemy_1;
-			enemy.captureScale = captureScaleFactor;
+			if(enemy != null) enemy.captureScale = captureScaleFactor;
 		}
 	}
 	
