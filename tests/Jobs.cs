@@ -273,4 +273,10 @@ public class Jobs {
 		run(goal, 1);
 		Assert.Equal(velocity, goal.rigidbody.velocity.y);
 	}
+
+	[Fact]
+	public void TheLevelRuns() {
+		Program.Main();
+		Assert.Equal(1, Application.levelLoads);
+	}
 }
