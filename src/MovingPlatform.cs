@@ -26,6 +26,7 @@ public class MovingPlatform : MonoBehaviour {
 		
 		start_destination = this.transform.position;
 		end_destination = this.transform.position + new Vector3(length, height, depth);
+		wantedPos = start_destination;
 	}
 	
 	

@@ -27,9 +27,9 @@ public class WinTrigger : MonoBehaviour {
 				this.transform.position = pos;
 			}
 			// Spring release after half the win scene
-			else if(this.winTimer < this.winSceneLength){
+			else if(this.winTimer < this.winSceneLength && this.transform.position.y <= this.startPos.y + this.springheight){
 				this.rigidbody.isKinematic = false;
-				// The impulse is added every frame during the second half, not once.
+				// The impulse is added every frame until the platform is past springheight, not once.
 				this.rigidbody.AddForce(Vector3.up * 150, ForceMode.Impulse);	
 			}
 			//Release spring after it's far enough away

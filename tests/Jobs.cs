@@ -224,8 +224,10 @@ public class Jobs {
 		platform.transform.position = new Vector3(1, 2, 3);
 		platform.length = 4;
 		start(platform);
+		run(platform, 0.02f);
+		Assert.Equal(new Vector3(1, 2, 3), platform.transform.position);
 		// Each leg ends with the platform's small jump as time resets to 0.
-		float[] expected = { 2.92f, 4.92f, 3.16f, 1.16f };
+		float[] expected = { 3, 5, 3.08f, 1.08f };
 		for(int i = 0; i < 4; i++){
 			run(platform, 0.5f);
 			Assert.Equal(expected[i], platform.transform.position.x, 0.01f);
@@ -268,9 +270,8 @@ public class Jobs {
 		goal.transform.position = new Vector3(0, 2.1f, 0);
 		run(goal, 0.02f);
 		Assert.True(goal.rigidbody.isKinematic);
-		run(goal, 2.5f);
 		float velocity = goal.rigidbody.velocity.y;
-		run(goal, 1);
+		run(goal, 3.5f);
 		Assert.Equal(velocity, goal.rigidbody.velocity.y);
 	}
 
