@@ -118,10 +118,8 @@ public class JC_PlayerController : MonoBehaviour {
 			if(Vector3.Angle(collision.contacts[0].normal, Vector3.up) < 80) { // Normals at 80deg or more are not ground (ex wall)
 				jumpCount = 0;
 				
-				Vector3 currenVelocity = rigidbody.velocity;
-				
 				// This velocity is read after the collision has already been resolved.
-				if(Mathf.Abs(currenVelocity.y) > maxFallVel){ // Decrement health for hard falls
+				if(Mathf.Abs(rigidbody.velocity.y) > maxFallVel){ // Decrement health for hard falls
 					health -= 10;
 				}
 			}	

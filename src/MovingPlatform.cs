@@ -74,8 +74,7 @@ public class MovingPlatform : MonoBehaviour {
 		}
 		
 		Gizmos.DrawLine(start_destination, end_destination);
-        Gizmos.DrawWireCube(wantedPos, new Vector3(transform.localScale.x, 
-			transform.localScale.y, transform.localScale.z));
+        Gizmos.DrawWireCube(wantedPos, transform.localScale);
 	}
 	
 	void OnDrawGizmosSelected()
