@@ -17,7 +17,7 @@ public class HealthBarGUI : MonoBehaviour {
 	
 	void Update () {
 		// Float division gives a 0 to 1 fraction, e.g. 40 of 100 health gives 0.4 of the width.
-		float fracToFull = (float)player.health / (float)player.maxHealth;
+		float fracToFull = (float)player.health / player.maxHealth;
 		Rect pixelInset = guiTexture.pixelInset;
 		pixelInset.width = fracToFull * startWidth;
 		guiTexture.pixelInset = pixelInset;
