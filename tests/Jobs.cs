@@ -1,4 +1,4 @@
-// A test a job of ../shared/jobs.md. The stand-in's state is static: one class, an empty scene each.
+// A test for each job of the scripts. The stand-in's state is static: one class, an empty scene each.
 using UnityEngine;
 using Xunit;
 
